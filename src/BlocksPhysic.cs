@@ -534,7 +534,7 @@ public class BlocksPhysic : MonoBehaviour
     return ret;
   }
 
-  public Vector3 ExplodeRandomFX(bool best_score)
+  public Vector3 ExplodeRandomFX(bool best_score = false)
   {
     int idx = ((int)(UnityEngine.Random.value *  m_BricksData.Length)) % m_BricksData.Length;
     return m_BrickPositions[idx];

@@ -577,7 +577,7 @@ public class Game : MonoBehaviour
         }
     }
 
-    public void GenerateParticles(GameObject emiter, int no_particles, Vector3 add_dir, float add_speed = 0.0f)
+    public void GenerateParticles(GameObject emiter, int no_particles, Vector3 add_dir = default(Vector3), float add_speed = 0.0f)
     {
         MeshRenderer meshRenderer = emiter.GetComponent<MeshRenderer>();
         float scale_fac = (emiter.transform.localToWorldMatrix*Vector3.one).magnitude*0.35f;
