@@ -126,6 +126,7 @@ public class CommonVR : MonoBehaviour
                 (!m_LeftPointer || !m_LeftPointer.gameObject.activeInHierarchy));
         }
 
+        UpdateBodyHolder();
         UpdateMixedRealityCam();
     }
 

@@ -713,6 +713,7 @@ public class Game : MonoBehaviour
 
     void UpdateCubemap(int mask)
     {
+        m_CubeCam.RenderToCubemap(m_Cubemap, mask);
     }
 
     bool UpdateCamPos()

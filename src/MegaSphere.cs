@@ -17,6 +17,9 @@ public class MegaSphere: MonoBehaviour {
 
 	void PrepareMesh()
 	{
+		m_Mesh = GetComponent<MeshFilter>();
+		GenerateMesh();
+		SaveTextures();
 	}
 
 	void SaveTextures()

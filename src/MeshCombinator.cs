@@ -17,6 +17,8 @@ public class MeshCombinator : MonoBehaviour {
 	
 	void PrepareMesh()
 	{
+		m_Mesh = GetComponent<MeshFilter>();
+		GenerateMesh();
 	}
 
 	void  GenerateMesh ( )

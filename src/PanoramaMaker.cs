@@ -31,6 +31,9 @@ public class PanoramaMaker : MonoBehaviour {
 
     private void PrepareMesh()
     {
+        m_Mesh = GetComponent<MeshFilter>();
+        GenerateMesh();
+        SaveTextures();
     }
 
     /// <summary>

@@ -17,6 +17,7 @@ public class Pointer : MonoBehaviour
 
     void Start()
     {
+        m_hapticsChannel = m_Left ? OVRHaptics.LeftChannel : OVRHaptics.RightChannel;
 
         // With no handedness, any tracked controller set in the inspector is kept. Without one,
         // the trigger queries return false.

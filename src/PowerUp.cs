@@ -40,6 +40,7 @@ public class PowerUp : MonoBehaviour
         }        
         UpdateRotation();
         UpdatePosition();
+        UpdateTimer();
     }
 
     void UpdatePosition()
