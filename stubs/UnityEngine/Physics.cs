@@ -169,12 +169,13 @@ namespace UnityEngine
             return found;
         }
 
-        /// <summary>One fixed step: moves the rigid bodies, then finds the contacts of spheres.</summary>
+        /// <summary>One fixed step: moves the active rigid bodies (with or without colliders), then finds the contacts of spheres.</summary>
         internal static void Simulate(float dt)
         {
+            foreach (GameObject go in GameObject.s_Scene.ToArray())
+                if (go.activeInHierarchy)
+                    go.GetComponent<Rigidbody>()?.Move(dt);
             List<Collider> colliders = ActiveColliders();
-            foreach (Collider c in colliders)
-                c.attachedRigidbody?.Move(dt);
 
             var touching = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
