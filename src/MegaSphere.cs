@@ -90,7 +90,7 @@ public class MegaSphere: MonoBehaviour {
 		for (int i = 0; i < no_tris*3; i++)
 		{
 			Vector3 normal = normals[i];
-			for (int j = i+1; j < no_tris; j++)
+			for (int j = i+1; j < no_tris*3; j++)
 			{
 				if ((vertices[i]-vertices[j]).sqrMagnitude > 0.0001)
 					continue;
@@ -98,7 +98,7 @@ public class MegaSphere: MonoBehaviour {
 			}
 			normal = normal.normalized;
 			normals[i] = normal;
-			for (int j = i+1; j < no_tris; j++)
+			for (int j = i+1; j < no_tris*3; j++)
 			{
 				if ((vertices[i]-vertices[j]).sqrMagnitude > 0.0001)
 					continue;

@@ -348,7 +348,7 @@ public class PanoramaMaker : MonoBehaviour {
         for (int w = 0; w < no_tris * 3; w++)
         {
             Vector3 loc = normals[w];
-            for (int j = w + 1; j < no_tris ; j++)
+            for (int j = w + 1; j < no_tris * 3; j++)
             {
                 // Positions within 0.01 units (0.0001 squared) count as the same point.
                 if((vertices[w] - vertices[j]).sqrMagnitude <= 0.0001)
@@ -358,7 +358,7 @@ public class PanoramaMaker : MonoBehaviour {
             }
             loc = loc.normalized;
             normals[w] = loc;
-            for (int j = w + 1; j < no_tris; j++)
+            for (int j = w + 1; j < no_tris * 3; j++)
             {
                 if ((vertices[w] - vertices[j]).sqrMagnitude <= 0.0001)
                 {

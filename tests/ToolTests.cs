@@ -111,6 +111,10 @@ public class ToolTests
             Vector3[] v = filter.sharedMesh.vertices;
             Assert.Equal(24 * 64 * 3, v.Length);
             Assert.All(v, p => Assert.True(p.z > -0.001f && Mathf.Abs(Mathf.Max(Mathf.Abs(p.x), Mathf.Abs(p.y), Mathf.Abs(p.z)) - 5.0f) < 0.001f));
+            // Corners at one place share one smoothed normal.
+            Vector3[] n = filter.sharedMesh.normals;
+            int last = v.Length - 1, twin = System.Array.FindIndex(v, p => (p - v[last]).sqrMagnitude <= 0.0001f);
+            Assert.True(twin < last && (n[twin] - n[last]).sqrMagnitude < 1e-6f);
             AssertSixFaces("Assets/MegaSphere/msp_", 4);
         });
     }
