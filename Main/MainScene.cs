@@ -103,6 +103,7 @@ public static class MainScene
         vr.m_RiftCamera.gameObject.tag = "MainCamera";
         vr.m_Go = Make("Go", vr.transform, Vector3.zero);
         vr.m_GoCamera = Make("Camera", Make("TrackingSpace", vr.m_Go.transform, new Vector3(0.0f, 0.0f, -5.0f)).transform, Vector3.up * 1.5f, typeof(Camera)).GetComponent<Camera>();
+        vr.m_GoCamera.gameObject.tag = "MainCamera";
         vr.m_Go.SetActive(false);
         vr.m_LeftPointer = MakePointer("LeftPointer", vr.transform, true);
         vr.m_RightPointer = MakePointer("RightPointer", vr.transform, false);
