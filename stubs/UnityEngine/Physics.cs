@@ -172,16 +172,20 @@ namespace UnityEngine
         /// <summary>One fixed step: moves the rigid bodies, then finds the contacts of spheres.</summary>
         internal static void Simulate(float dt)
         {
+            foreach (GameObject go in GameObject.s_Scene.ToArray())
+                if (go.activeInHierarchy)
+                    go.GetComponent<Rigidbody>()?.Move(dt);
+
             List<Collider> colliders = ActiveColliders();
-            foreach (Collider c in colliders)
-                c.attachedRigidbody?.Move(dt);
 
             var touching = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider a = colliders[i], b = colliders[j];
-                    if (a.gameObject == b.gameObject || (a.attachedRigidbody == null && b.attachedRigidbody == null))
+                    // A message earlier in this step may have turned either object off.
+                    if (a.gameObject == b.gameObject || !a.gameObject.activeInHierarchy || !b.gameObject.activeInHierarchy
+                        || (a.attachedRigidbody == null && b.attachedRigidbody == null))
                         continue;
                     if (!(a is SphereCollider))
                     {
