@@ -182,7 +182,9 @@ namespace UnityEngine
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider a = colliders[i], b = colliders[j];
-                    if (a.gameObject == b.gameObject || (a.attachedRigidbody == null && b.attachedRigidbody == null))
+                    // A message earlier in this step may have turned either object off.
+                    if (a.gameObject == b.gameObject || !a.gameObject.activeInHierarchy || !b.gameObject.activeInHierarchy
+                        || (a.attachedRigidbody == null && b.attachedRigidbody == null))
                         continue;
                     if (!(a is SphereCollider))
                     {
