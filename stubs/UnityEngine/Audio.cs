@@ -20,12 +20,6 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
         public float volume { get; set; } = 1.0f;
-        public Vector3 position { get; set; }
-
-        public bool isPlaying
-        {
-            get { return m_StartedAt >= 0 && clip != null && (loop || Player.s_RealTime - m_StartedAt < clip.length); }
-        }
 
         public float time
         {

@@ -14,11 +14,8 @@ namespace UnityEngine
         readonly Transform m_Transform;
 
         public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
         public Transform transform { get { return m_Transform; } }
         public GameObject gameObject { get { return this; } }
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name, params Type[] components) : this(name, true)
         {
@@ -66,11 +63,6 @@ namespace UnityEngine
                 return;
             m_ActiveSelf = value;
             Player.Refresh(this);
-        }
-
-        public bool CompareTag(string value)
-        {
-            return tag == value;
         }
 
         public T AddComponent<T>() where T : Component

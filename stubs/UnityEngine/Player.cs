@@ -164,11 +164,6 @@ namespace UnityEngine
             s_Behaviours.Remove(b);
             s_Coroutines.RemoveAll(co => co.m_Owner == b);
         }
-
-        internal static void Broadcast(string message, params object[] args)
-        {
-            ForEach(b => true, b => Send(b, message, args));
-        }
     }
 
     public static class Time
@@ -185,19 +180,16 @@ namespace UnityEngine
         public static float time { get { return (float)(Player.s_InFixedStep ? Player.s_FixedTime : Player.s_Time); } }
         public static float fixedTime { get { return (float)Player.s_FixedTime; } }
         public static int frameCount { get; internal set; }
-        public static float unscaledTime { get { return (float)Player.s_RealTime; } }
     }
 
     public static class Application
     {
         public static void Quit() { Player.s_Quit = true; }
-        public static bool isPlaying { get { return true; } }
     }
 
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogError(object message) { Console.Error.WriteLine(message); }
         public static void LogException(Exception exception) { Console.Error.WriteLine(exception); }
     }
 

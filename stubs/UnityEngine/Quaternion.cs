@@ -1,6 +1,5 @@
 // Stand-in for Unity's UnityEngine.Quaternion: maths as in Unity, for running the game's scripts on .NET.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -68,26 +67,6 @@ namespace UnityEngine
             float s = Dot(a, b) < 0f ? -t : t;
             float u = 1f - t;
             return new Quaternion(a.x * u + b.x * s, a.y * u + b.y * s, a.z * u + b.z * s, a.w * u + b.w * s).normalized;
-        }
-
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            float d = Dot(a, b);
-            if (d < 0f)
-            {
-                b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-                d = -d;
-            }
-            if (d > 0.9995f)
-            {
-                return Lerp(a, b, t);
-            }
-            double th = Math.Acos(Math.Min(d, 1f));
-            double sn = Math.Sin(th);
-            float u = (float)(Math.Sin((1.0 - t) * th) / sn);
-            float v = (float)(Math.Sin(t * th) / sn);
-            return new Quaternion(a.x * u + b.x * v, a.y * u + b.y * v, a.z * u + b.z * v, a.w * u + b.w * v).normalized;
         }
 
         public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
@@ -209,12 +188,5 @@ namespace UnityEngine
         public bool Equals(Quaternion other) => x == other.x && y == other.y && z == other.z && w == other.w;
         public override bool Equals(object other) => other is Quaternion q && Equals(q);
         public override int GetHashCode() => HashCode.Combine(x, y, z, w);
-
-        public override string ToString()
-        {
-            CultureInfo c = CultureInfo.InvariantCulture;
-            return "(" + x.ToString("F1", c) + ", " + y.ToString("F1", c) + ", " + z.ToString("F1", c) + ", "
-                + w.ToString("F1", c) + ")";
-        }
     }
 }

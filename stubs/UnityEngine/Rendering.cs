@@ -80,9 +80,6 @@ namespace UnityEngine
         Material m_Material;
         [NonSerialized] bool m_OwnMaterial;
 
-        public bool enabled { get; set; } = true;
-        public Material sharedMaterial { get { return m_Material; } set { m_Material = value; m_OwnMaterial = false; } }
-
         /// <summary>Gives this renderer its own copy of the shared material, once, as Unity does.</summary>
         public Material material
         {
@@ -153,14 +150,12 @@ namespace UnityEngine
         }
 
         public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 
         public void SetTextureOffset(string name, Vector2 value) { m_Offsets[name] = value; }
         public Vector2 GetTextureOffset(string name) { return m_Offsets.TryGetValue(name, out Vector2 v) ? v : Vector2.zero; }
         public void SetFloat(string name, float value) { m_Values[name] = new Vector4(value, 0, 0, 0); }
         public void SetFloat(int nameID, float value) { SetFloat(Shader.s_Names[nameID], value); }
         public float GetFloat(string name) { return GetVector(name).x; }
-        public float GetFloat(int nameID) { return GetFloat(Shader.s_Names[nameID]); }
         public void SetColor(string name, Color value) { m_Values[name] = value; }
         public Color GetColor(string name) { return GetVector(name); }
         public void SetVector(string name, Vector4 value) { m_Values[name] = value; }
@@ -186,7 +181,6 @@ namespace UnityEngine
         }
 
         public TextureFormat format { get; }
-        public Color[] GetPixels() { return (Color[])m_Pixels.Clone(); }
 
         public void SetPixels(Color[] colors)
         {
@@ -229,13 +223,10 @@ namespace UnityEngine
         }
 
         public Color[] GetPixels(CubemapFace face) { return (Color[])m_Faces[(int)face].Clone(); }
-        public void SetPixels(Color[] colors, CubemapFace face) { m_Faces[(int)face] = (Color[])colors.Clone(); }
     }
 
     public sealed class Camera : Behaviour
     {
-        public float fieldOfView { get; set; } = 60.0f;
-
         /// <summary>The enabled camera tagged MainCamera.</summary>
         public static Camera main
         {
@@ -262,10 +253,8 @@ namespace UnityEngine
 
     public sealed class Light : Behaviour
     {
-        public LightType type { get; set; } = LightType.Point;
         public float intensity { get; set; } = 1.0f;
         public float range { get; set; } = 10.0f;
-        public Color color { get; set; } = Color.white;
     }
 
     public sealed class Animator : Behaviour { }
