@@ -33,7 +33,7 @@ public class MenuTests
         Game game = Play.Load();
         Play.Click(game, "level0");
 
-        Assert.Equal(game.m_Platter.transform, game.m_Bricks.transform.parent);
+        Assert.Same(game.m_Platter.transform, game.m_Bricks.transform.parent);
         Assert.Equal(game.m_MusicManager.m_GameMusics[0], game.m_MusicManager.GetComponent<AudioSource>().clip);
         Play.Seconds(2);
         Assert.Equal(120.0f, game.m_GameTime);

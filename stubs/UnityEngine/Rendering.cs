@@ -249,7 +249,6 @@ namespace UnityEngine
         }
     }
 
-    public enum LightType { Spot, Directional, Point }
 
     public sealed class Light : Behaviour
     {
