@@ -218,11 +218,9 @@ namespace UnityEngine
         {
             Vector3 c = sphere.WorldCenter;
             float r = sphere.WorldRadius;
-            Vector3 closest;
             if (other is SphereCollider s)
             {
                 Vector3 d = c - s.WorldCenter;
-                closest = s.WorldCenter + d.normalized * s.WorldRadius;
                 normal = d.sqrMagnitude > 0.0f ? d.normalized : Vector3.up;
                 depth = r + s.WorldRadius - d.magnitude;
                 return depth > 0.0f;
@@ -238,12 +236,12 @@ namespace UnityEngine
                     if (half[i] - Mathf.Abs(local[i]) < half[axis] - Mathf.Abs(local[axis]))
                         axis = i;
                 clamped[axis] = local[axis] >= 0.0f ? half[axis] : -half[axis];
-                closest = box.transform.TransformPoint(clamped + box.center);
+                Vector3 surface = box.transform.TransformPoint(clamped + box.center);
                 normal = (box.transform.rotation * (axis == 0 ? Vector3.right : axis == 1 ? Vector3.up : Vector3.forward) * Mathf.Sign(local[axis])).normalized;
-                depth = r + (closest - c).magnitude;
+                depth = r + (surface - c).magnitude;
                 return true;
             }
-            closest = box.transform.TransformPoint(clamped + box.center);
+            Vector3 closest = box.transform.TransformPoint(clamped + box.center);
             normal = (c - closest).normalized;
             depth = r - (c - closest).magnitude;
             return depth > 0.0f;

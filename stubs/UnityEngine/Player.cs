@@ -134,11 +134,11 @@ namespace UnityEngine
         {
             if (b.m_Destroyed || !b.m_GameObject.m_InScene || !(b is MonoBehaviour))
                 return;
-            if (!s_Behaviours.Contains(b))
-                s_Behaviours.Add(b);
             bool active = b.m_GameObject.activeInHierarchy;
             if (active && !b.m_Awoken)
             {
+                // A behaviour takes part in the loop from its Awake on, as nothing inactive runs.
+                s_Behaviours.Add(b);
                 b.m_Awoken = true;
                 Send(b, "Awake");
             }
