@@ -200,6 +200,17 @@ public static class MainScene
         shield.m_Rocket = rocket.GetComponent<Rocket>();
         Make("fan", r, new Vector3(0.0f, 1.0f, -7.5f), typeof(BoxCollider)).GetComponent<BoxCollider>().size = new Vector3(20.0f, 20.0f, 1.0f);
 
+        // The tunnel: blank walls (floor, ceiling, sides, back) from z +3.3 to the fan's end, open at the player's end.
+        Vector3[] walls = { new Vector3(0.0f, -0.5f, -2.35f), new Vector3(8.6f, 1.0f, 11.3f), new Vector3(0.0f, 3.8f, -2.35f), new Vector3(8.6f, 1.0f, 11.3f),
+            new Vector3(-3.8f, 1.65f, -2.35f), new Vector3(1.0f, 3.3f, 11.3f), new Vector3(3.8f, 1.65f, -2.35f), new Vector3(1.0f, 3.3f, 11.3f),
+            new Vector3(0.0f, 1.65f, 3.8f), new Vector3(6.6f, 3.3f, 1.0f) };
+        for (int i = 0; i < walls.Length; i += 2)
+        {
+            GameObject wall = Make("wall" + i / 2, r, walls[i], typeof(BoxCollider));
+            wall.tag = "normal_wall";
+            wall.GetComponent<BoxCollider>().size = walls[i + 1];
+        }
+
         // Music and sound effects.
         game.m_MusicManager = Make("MusicManager", r, Vector3.zero, typeof(AudioSource), typeof(MusicManager)).GetComponent<MusicManager>();
         game.m_MusicManager.m_Game = game;
@@ -245,10 +256,10 @@ public static class MainScene
         ls.m_HardMat = Mat("Hard");
         ls.m_ExpertMat = Mat("Expert");
         ls.m_TotalScoreConunter = game.m_TotalScoreCounter.GetComponent<Counter>();
-        // Every level name names the one placeholder level.
+        // Every level name names a placeholder level: the second the stone level, the others the cube.
         ls.m_LevelNames = new string[Game.NO_LEVELS];
         for (int i = 0; i < Game.NO_LEVELS; i++)
-            ls.m_LevelNames[i] = "1_colourcube";
+            ls.m_LevelNames[i] = i == 1 ? "2_stonecube" : "1_colourcube";
         ls.gameObject.SetActive(false);
         game.m_LSMenu = ls;
 

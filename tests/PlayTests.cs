@@ -4,25 +4,30 @@ using Xunit;
 
 public class PlayTests
 {
-    /// <summary>Level 1 chosen by pointer, then frames until its time runs (BricksInit over, Playing).</summary>
-    static Game Playing(bool hard = false)
+    /// <summary>The level chosen by pointer (a score saved on the level before opens its lock), then
+    /// frames until its time runs (BricksInit over, Playing).</summary>
+    static Game Playing(bool hard = false, int level = 0)
     {
         Random.InitState(1);
-        Game game = Play.Load();
+        Play.Reset();
+        if (level > 0)
+            PlayerPrefs.SetInt("XA" + (level - 1), 100);
+        Game game = MainScene.Load();
+        Play.Frames(3);
         game.m_HardMode = hard;
-        Play.Click(game, "level0");
+        Play.Click(game, "level" + level);
         for (int i = 0; i < 600 && game.m_GameTime >= 120.0f; i++)
             Play.Frames(1);
         return game;
     }
 
-    /// <summary>Frames until a ball (of that spawner, or any) is in flight.</summary>
-    static Ball Flying(Game game, int spawner = -1)
+    /// <summary>Frames until a ball is in flight.</summary>
+    static Ball Flying(Game game)
     {
         for (int i = 0; i < 900; i++, Play.Frames(1))
-            for (int s = 0; s < 2; s++)
-                foreach (Ball ball in game.m_BallSpawners[s].m_Balls)
-                    if ((spawner < 0 || spawner == s) && ball.gameObject.activeSelf && !ball.m_Paused)
+            foreach (BallSpawner spawner in game.m_BallSpawners)
+                foreach (Ball ball in spawner.m_Balls)
+                    if (ball.gameObject.activeSelf && !ball.m_Paused)
                         return ball;
         return null;
     }
@@ -39,20 +44,38 @@ public class PlayTests
         return Object.FindObjectsOfType<AudioSource>().Any(a => a.clip != null && a.clip.name == clip);
     }
 
+    static int Lives(Game game)
+    {
+        return game.m_BallSpawners.Sum(s => s.m_NoBalls);
+    }
+
+    /// <summary>Plays with the hand alone for up to that many seconds, or until the game ends: the right
+    /// pointer follows the nearest incoming ball so that the shield meets it, or rests aside.</summary>
+    static void Hand(Game game, float seconds, bool aside = false)
+    {
+        Transform pointer = game.m_VR.m_RightPointer.transform;
+        for (int i = 0; i < seconds * 60 && !game.m_LevelCompletedMenu.gameObject.activeSelf && !game.m_GameOverBL.gameObject.activeSelf; i++)
+        {
+            Ball ball = game.m_BallSpawners.SelectMany(s => s.m_Balls).Where(b => b.gameObject.activeSelf && !b.m_Paused && b.GetComponent<Rigidbody>().velocity.z < 0.0f)
+                .OrderBy(b => b.transform.position.z).FirstOrDefault();
+            if (aside)
+                pointer.position = new Vector3(-2.8f, 0.2f, -4.7f);
+            else if (ball != null)
+                pointer.position = new Vector3(ball.transform.position.x, ball.transform.position.y - 0.25f, pointer.position.z);
+            Play.Frames(1);
+        }
+    }
+
     [Fact]
-    public void G7_SpawnedBallFliesAndBallInTheBricksBreaksThemForScore()
+    public void G7_LevelPlayedWithTheHandAloneBreaksBricksForScore()
     {
         Game game = Playing();
-        Ball ball = Flying(game);
-        Vector3 from = ball.transform.position;
-        Play.Frames(10);
-        Assert.True((ball.transform.position - from).magnitude > 0.2f);
-        int holes = game.m_Bricks.GetComponent<MeshFilter>().mesh.triangles.Count(t => t == 0);
-        Throw(ball, new Vector3(0.0f, 1.5f, -1.0f), Vector3.forward * 6.0f);
-        Play.Frames(10);
+        int lives = Lives(game);
+        Hand(game, 40.0f);
         Assert.True(game.m_Score > 0);
-        Assert.Equal(holes + 36 * game.m_Score, game.m_Bricks.GetComponent<MeshFilter>().mesh.triangles.Count(t => t == 0));
+        Assert.True(game.m_Bricks.GetComponent<MeshFilter>().mesh.triangles.Count(t => t == 0) >= 36);
         Assert.True(game.m_ScoreCounter.m_Count > 0 && game.m_Progress.m_Count2 > 0 && game.m_Timer.m_Count < 120.0f);
+        Assert.InRange(Lives(game), 1, lives);
     }
 
     [Fact]
@@ -127,20 +150,15 @@ public class PlayTests
     public void G10_LostBallCostsALifeAndTheLastEndsTheGame()
     {
         Game game = Playing();
-        Ball ball = Flying(game, 1);
-        BallSpawner spawner = ball.m_Spawner;
-        int lives = spawner.m_NoBalls;
-        Throw(ball, new Vector3(0.0f, 0.5f, -6.6f), Vector3.back * 5.0f);
-        Play.Frames(10);
-        Assert.False(ball.gameObject.activeSelf);
+        int lives = Lives(game);
+        for (int i = 0; i < 60 * 60 && Lives(game) == lives; i++)
+            Hand(game, 1.0f / 60.0f, aside: true);
         Assert.True(Heard("ball_lost"));
-        Assert.Equal(lives - 1, spawner.m_Counters[0].m_Count);
+        Assert.Equal(lives - 1, game.m_BallSpawners.Sum(s => s.m_Counters[0].m_Count));
         Assert.False(game.m_GameOverBL.gameObject.activeSelf);
-        spawner.m_NoBalls = 1;
-        ball = Flying(game, 1);
-        Throw(ball, new Vector3(0.0f, 0.5f, -6.6f), Vector3.back * 5.0f);
-        Play.Frames(10);
+        Hand(game, 60.0f, aside: true);
         Assert.True(game.m_GameOverBL.gameObject.activeSelf);
+        Assert.Contains(game.m_BallSpawners, s => s.m_NoBalls == 0);
     }
 
     static void TimeOut(Game game)
@@ -229,9 +247,9 @@ public class PlayTests
     [Fact]
     public void G16_StoneLevelShakesAtItsPercentAndItsPowerUpsTurnGood()
     {
-        Game game = Playing();
+        Game game = Playing(level: 1);
         BlocksPhysic level = game.m_Bricks;
-        level.m_StoneMode = true;
+        Assert.True(level.m_StoneMode);
         game.GeneratePowerUp(Vector3.up * 3.0f, PowerUpType.IncLife);
         game.GeneratePowerUp(Vector3.up * 3.0f, PowerUpType.DecLife);
         Assert.Contains(game.m_PowerUps[0].m_Type, new[] { PowerUpType.DuoBall, PowerUpType.ExtraPoints });

@@ -75,7 +75,7 @@ namespace UnityEngine
         internal readonly List<Transform> m_Children = new List<Transform>();
 
         public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
-        public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
+        public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value.normalized; } }
         public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
 
         public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
@@ -110,7 +110,7 @@ namespace UnityEngine
         public Quaternion rotation
         {
             get { return m_Parent == null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation; }
-            set { m_LocalRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
+            set { m_LocalRotation = (m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value).normalized; }
         }
 
         public Vector3 lossyScale
@@ -134,12 +134,12 @@ namespace UnityEngine
 
         public void Rotate(Vector3 axis, float angle)
         {
-            m_LocalRotation = m_LocalRotation * Quaternion.AngleAxis(angle, axis);
+            m_LocalRotation = (m_LocalRotation * Quaternion.AngleAxis(angle, axis)).normalized;
         }
 
         public void Rotate(float xAngle, float yAngle, float zAngle)
         {
-            m_LocalRotation = m_LocalRotation * Quaternion.Euler(xAngle, yAngle, zAngle);
+            m_LocalRotation = (m_LocalRotation * Quaternion.Euler(xAngle, yAngle, zAngle)).normalized;
         }
 
         public Vector3 TransformPoint(Vector3 point) { return localToWorldMatrix.MultiplyPoint3x4(point); }
