@@ -81,7 +81,7 @@ public class Ball : MonoBehaviour
 
         // clean also physical parameters
         Rigidbody rigidbody = GetComponent<Rigidbody>( );
-        rigidbody.angularVelocity = Vector3.one;
+        rigidbody.angularVelocity = Vector3.zero;
         rigidbody.velocity = Vector3.zero;
 	}
 
@@ -353,7 +353,7 @@ public class Ball : MonoBehaviour
         }
 
         // if time to explode was approaching it is cancelled by any brick hit ( who will show this :-(  :-) )
-        if ( m_TimeToExplode < 10 ) 
+        if ( m_TimeToExplode < 10 && m_TimeToExplode > 0 ) 
         {
             m_TimeToExplode = 0; // by doing so, ball explodes immediately
         }

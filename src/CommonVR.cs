@@ -383,20 +383,21 @@ public class CommonVR : MonoBehaviour
     Vector3 m_StartInteractRot = Vector3.zero;
 
     /// <summary>
-    /// If the chosen hand's pointer is missing, the feedback is silently skipped.
+    /// If the chosen hand's pointer is missing, or no clips were built (they are only on the Rift),
+    /// the feedback is silently skipped.
     /// </summary>
     public void ForceFeedback(bool right_hand, FFType type)
     {
         if (right_hand)
         {
-            if (m_RightPointer)
+            if (m_RightPointer && m_FFHaptics != null)
             {
                 m_RightPointer.EventForceFeedback(m_FFHaptics[(int)type]);
             }
         }
         else
         {
-            if (m_LeftPointer)
+            if (m_LeftPointer && m_FFHaptics != null)
             {
                 m_LeftPointer.EventForceFeedback(m_FFHaptics[(int)type]);
             }

@@ -265,7 +265,7 @@ public class Game : MonoBehaviour
                     d[j] = d[j + 1];
                     d[j + 1] = temp;
                 }
-        for (int i = 0; i < 5; ++i)
+        for (int i = 0; i < 6; ++i)
             switch ((int)d[i].y)
             {
                 case 0: m_BallSpawners[0].m_Balls[0].m_Order = i;break;
@@ -548,6 +548,7 @@ public class Game : MonoBehaviour
                 ++m_NoFreeParts;
                 --m_NoUsedParts;
                 m_UsedParts[i] = m_UsedParts[m_NoUsedParts];
+                m_AddPartsSpeed[i] = m_AddPartsSpeed[m_NoUsedParts];
                 m_UsedParts[m_NoUsedParts] = null;
                 continue;
             }
@@ -603,7 +604,7 @@ public class Game : MonoBehaviour
                 pos += Random.onUnitSphere * 0.1f;
             }
             m_UsedParts[m_NoUsedParts].transform.position = pos;
-            m_AddPartsSpeed[m_NoUsedParts] += (pos - emiter.transform.position).normalized * add_speed + add_dir;
+            m_AddPartsSpeed[m_NoUsedParts] = (pos - emiter.transform.position).normalized * add_speed + add_dir;
 
             MeshRenderer m = m_UsedParts[m_NoUsedParts].GetComponent<MeshRenderer>();
             m.material = meshRenderer.material;

@@ -63,7 +63,7 @@ public class Shield : MonoBehaviour
         {
             if(m_Rocket.m_PrevPos == Vector3.zero)
             {
-                m_Rocket.m_PrevPos = transform.position + transform.forward * 0.25f;
+                m_Rocket.m_PrevPos = transform.position + transform.forward * 0.35f;
                 m_Rocket.m_CurrPos = m_Rocket.m_PrevPos;
             }
             m_Rocket.m_CurrPos = transform.position + transform.forward * 0.35f;

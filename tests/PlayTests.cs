@@ -282,8 +282,13 @@ public class PlayTests
         game.m_PowerUps[0].OnHit();
         Assert.True(ball.m_TimeToExplode < 10.0f);
         Vector3 at = Vector3.zero;
+        float time = 10.0f;
         for (int i = 0; i < 900 && ball.gameObject.activeSelf; i++, Play.Frames(1))
+        {
             at = ball.transform.position;
+            Assert.False(time < 0.0f && ball.m_TimeToExplode > time && ball.m_TimeToExplode < 10.0f);  // no brick hit restarts a running blast
+            time = ball.m_TimeToExplode;
+        }
         BlocksPhysic level = game.m_Bricks;
         Assert.True((at - level.transform.TransformPoint(level.m_BricksData[13].m_Position)).magnitude < 1.5f);
         int[] triangles = level.GetComponent<MeshFilter>().mesh.triangles;

@@ -103,6 +103,13 @@ public class RigTests
         vr.ForceFeedback(false, CommonVR.FFType.Damage);
         Assert.Equal(64, Assert.Single(OVRHaptics.RightChannel.clips).Count);
         Assert.Equal(128, Assert.Single(OVRHaptics.LeftChannel.clips).Count);
+
+        Play.Reset();
+        vr = MainScene.Load().m_VR;
+        ToGo(vr, C.RTrackedRemote);
+        Play.Frames(1);
+        vr.ForceFeedback(true, CommonVR.FFType.Shoot);  // a Go builds no clips: nothing is played
+        Assert.Empty(OVRHaptics.RightChannel.clips);
     }
 
     [Fact]

@@ -86,6 +86,9 @@ public class ToolTests
             Assert.Equal(v.Length, filter.sharedMesh.triangles.Length);
             Assert.All(v, p => Assert.True(p.z > -0.001f));
             Assert.Contains(v, p => Mathf.Abs(p.z) < 0.001f);
+            // Corners at one place share one smoothed normal.
+            Vector3[] n = filter.sharedMesh.normals;
+            Assert.All(Enumerable.Range(0, v.Length), i => Assert.True((n[i] - n[Array.FindIndex(v, p => (p - v[i]).sqrMagnitude <= 0.0001f)]).sqrMagnitude < 1e-6f));
             AssertSixFaces("Assets/Panorama/pano_", 8);
         });
     }
