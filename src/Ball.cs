@@ -54,11 +54,6 @@ public class Ball : MonoBehaviour
             size = m_Game.m_ExpertMode ? 0.05f : 0.075f;  // smaller ball
         }
 
-        if ( m_Game.m_PingPongBall.m_Time > 0 && !reset )
-        {
-            size = m_Game.m_ExpertMode ? 0.05f : 0.075f;  // smaller ball
-        }
-
         if ( m_TimeToExplode < 10 ) 
         {
             size *= 1.25f + Mathf.Sin( m_TimeToExplode * 8 ) * 0.25f;  // also pulse right before explosion
@@ -115,10 +110,10 @@ public class Ball : MonoBehaviour
         }
 
         // if steel ball power up is applied steel object becames active
-        m_Steel.SetActive( m_Game.m_SteelBall.m_Time > 0 ? true : false );
+        m_Steel.SetActive( m_Game.m_SteelBall.m_Time > 0 );
 
         // if power ball power up is applied power ball object becames active
-        m_PowerBall.SetActive( m_Game.m_PowerBall.m_Time > 0 ? true : false );
+        m_PowerBall.SetActive( m_Game.m_PowerBall.m_Time > 0 );
 
         if ( m_Paused ) 
         {

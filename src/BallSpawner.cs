@@ -54,7 +54,7 @@ public class BallSpawner : MonoBehaviour
         {
             m_Balls[i].Restart();
             m_Balls[i].gameObject.SetActive( false );
-            m_InitTimes[i] = MAX_INIT_TIME + 0.0f;
+            m_InitTimes[i] = MAX_INIT_TIME;
         }
 
         for ( int i = 0; i < NO_EMITERS; ++i )
@@ -96,7 +96,7 @@ public class BallSpawner : MonoBehaviour
         {
             m_Balls[i].Restart();
             m_Balls[i].gameObject.SetActive( false );
-            m_InitTimes[i] = MAX_INIT_TIME + 0.0f;
+            m_InitTimes[i] = MAX_INIT_TIME;
         }
 
         for ( int i = 0; i < NO_EMITERS; ++i )

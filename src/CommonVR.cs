@@ -314,7 +314,7 @@ public class CommonVR : MonoBehaviour
         // without it.
         if (m_Go.activeSelf)
         {
-            if (OVRInput.Get(OVRInput.Button.PrimaryIndexTrigger, OVRInput.Controller.Active) || OVRInput.Get(OVRInput.Button.PrimaryIndexTrigger, OVRInput.Controller.Active))
+            if (OVRInput.Get(OVRInput.Button.PrimaryIndexTrigger, OVRInput.Controller.Active))
             {
                 return true;
             }
@@ -407,14 +407,12 @@ public class CommonVR : MonoBehaviour
 
     void UpdateMixedRealityCam()
     {
-        OVRPose localSpacePose;
-        localSpacePose = new OVRPose();
         // Reads the tracked object's render-time pose in tracking space, converts it to world
         // space, and copies it to the camera every frame.
         OVRPose trackingSpacePose = OVRPlugin.GetNodePose(OVRPlugin.Node.DeviceObjectZero, OVRPlugin.Step.Render).ToOVRPose();
-        localSpacePose = trackingSpacePose.ToWorldSpacePose();
+        OVRPose worldSpacePose = trackingSpacePose.ToWorldSpacePose();
         //Set Rotation and Position Location for Recorder Emulation
-        m_MixedRealityCameraTransform.transform.position = localSpacePose.position;
-        m_MixedRealityCameraTransform.transform.rotation = localSpacePose.orientation;
+        m_MixedRealityCameraTransform.transform.position = worldSpacePose.position;
+        m_MixedRealityCameraTransform.transform.rotation = worldSpacePose.orientation;
     }
 }

@@ -368,7 +368,7 @@ public class Game : MonoBehaviour
         if (m_Bricks.m_TransformTime < 0.0f)
         {
             m_Portal.gameObject.SetActive(true);
-            m_Portal.transform.position = Vector3.up * (4.94f - Mathf.Sin(Mathf.Clamp01(6.0f - (Mathf.Abs(-m_Bricks.m_TransformTime - 4.0f)) * 2.0f) * 3.1415926535f * 0.5f));
+            m_Portal.transform.position = Vector3.up * (4.94f - Mathf.Sin(Mathf.Clamp01(6.0f - (Mathf.Abs(-m_Bricks.m_TransformTime - 4.0f)) * 2.0f) * Mathf.PI * 0.5f));
         }
         else
             m_Portal.gameObject.SetActive(false);
@@ -782,7 +782,7 @@ public class Game : MonoBehaviour
 
             if (m_Blackout > 1.0f)
                 m_Blackout = -1.0f;
-            float blackout_fac = (Mathf.Cos(m_Blackout * 3.1415926535f * 2.0f) + 1.0f) * 0.5f;
+            float blackout_fac = (Mathf.Cos(m_Blackout * Mathf.PI * 2.0f) + 1.0f) * 0.5f;
             resColor *= blackout_fac;
         }
 
@@ -910,7 +910,7 @@ public class Game : MonoBehaviour
         m_MusicManager.m_Game = this;
         m_MusicManager.OnMenu();
 
-        m_ExpertMode = PlayerPrefs.GetInt("EX") == 1 ? true : false;
-        m_HardMode = PlayerPrefs.GetInt("NH") == 1 ? true : false;
+        m_ExpertMode = PlayerPrefs.GetInt("EX") == 1;
+        m_HardMode = PlayerPrefs.GetInt("NH") == 1;
     }
 }

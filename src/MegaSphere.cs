@@ -124,7 +124,6 @@ public class MegaSphere: MonoBehaviour {
 				{
 					vertices[ts*3+v] = vertices[t*3+v];
 					tris[ts*3+v] = tris[t*3+v];
-					full = false;
 				}
 				ts++;
 			}
@@ -215,7 +214,6 @@ public class MegaSphere: MonoBehaviour {
 		Vector3 left = Vector3.right;
 		Vector3 size = Vector3.one;
 		Vector3 center = Vector3.zero;
-		Vector2 pivot = Vector3.zero;
 		for (int d = 0; d < 6; d++)
 		{
 			triangles[d*6+0] = d*6 + 0;

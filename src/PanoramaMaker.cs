@@ -197,10 +197,9 @@ public class PanoramaMaker : MonoBehaviour {
                     inside = true;
                 }
             }
-        // Counts the conditions met: touching each of the four side faces, having a corner inside
-        // the x/y band, and straddling z = 0.
-        int res_outside = (left_out ? 1 : 0) + (right_out ? 1 : 0) + (top_out ? 1 : 0) + (bottom_out ? 1 : 0) + (inside ? 1 : 0) + (forward && behind ? 1 : 0);
-        int res = res_outside;
+            // Counts the conditions met: touching each of the four side faces, having a corner inside
+            // the x/y band, and straddling z = 0.
+            int res = (left_out ? 1 : 0) + (right_out ? 1 : 0) + (top_out ? 1 : 0) + (bottom_out ? 1 : 0) + (inside ? 1 : 0) + (forward && behind ? 1 : 0);
 
             // With fewer than two conditions the triangle lies within one region and is kept
             // whole.
@@ -548,7 +547,6 @@ public class PanoramaMaker : MonoBehaviour {
         Vector3 left = new Vector3(1, 0, 0);
         Vector3 one = new Vector3(1, 1, 1);
         Vector3 zero = new Vector3(0, 0, 0);
-        Vector2 zero_2 = zero;
    
 
         for (int i = 0; i < 6; i++)

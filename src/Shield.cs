@@ -22,8 +22,7 @@ public class Shield : MonoBehaviour
             targetpos.x = -targetpos.x;
         }
         transform.position = Vector3.Lerp(transform.position, targetpos, 0.25f);
-        Quaternion targetrot = Quaternion.identity;
-        transform.rotation = targetrot;
+        transform.rotation = Quaternion.identity;
         float targetsize = 1.0f - Mathf.Min(0.2f, m_Game.m_LSMenu.m_CurrPage * 0.1f);
         if (m_Game.m_HardMode)
         {
