@@ -432,7 +432,7 @@ public class BlocksPhysic : MonoBehaviour
 
     Vector3 futurePos = ball_pos + (speed * 0.5f);    
 
-    float speedMagnitude = speed.sqrMagnitude;
+    float sqrSpeed = speed.sqrMagnitude;
 
     for (int j = 0; j < m_BricksData.Length; j++)
     {
@@ -443,13 +443,13 @@ public class BlocksPhysic : MonoBehaviour
 
       Vector3 p = Tools.NearestPointOnLine(ball_pos, dir, m_BrickPositions[j]);
 
-      if ((p - futurePos).sqrMagnitude > speedMagnitude)
+      if ((p - futurePos).sqrMagnitude > sqrSpeed)
       {
         continue;
       }
-      float sqrDist = radius + m_BrickMagnitudes[j];
+      float maxDist = radius + m_BrickMagnitudes[j];
 
-      if ((m_BrickPositions[j] - p).sqrMagnitude > sqrDist * sqrDist)
+      if ((m_BrickPositions[j] - p).sqrMagnitude > maxDist * maxDist)
       {
         continue;
       }

@@ -66,7 +66,7 @@ public class MegaSphere: MonoBehaviour {
 		Trim (ref vertices, ref tris, ref no_tris);
 		for (int i = 1; i < no_iter; i++)
 			Divide (ref vertices, ref tris, ref no_tris);
-		CalcualeUVS (ref vertices, ref uv, no_tris);
+		CalculateUVs (ref vertices, ref uv, no_tris);
 		for (int i = 0; i < no_tris*3; i++)
 			vertices[i] = vertices[i].normalized;
 		Pump (ref vertices);
@@ -130,7 +130,7 @@ public class MegaSphere: MonoBehaviour {
 		}
 		no_tris = ts;
 	}
-	void  CalcualeUVS ( ref Vector3[] vertices , ref Vector2[] uv, int no_tris )
+	void  CalculateUVs ( ref Vector3[] vertices , ref Vector2[] uv, int no_tris )
 	{
 		for (int t = 0; t < no_tris; t++)
 		{

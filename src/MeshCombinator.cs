@@ -50,7 +50,7 @@ public class MeshCombinator : MonoBehaviour {
 		}
 		return count;
 	}
-	void  CalcualeUVS ( ref Vector3[] vertices , ref Vector2[] uv, int no_tris )
+	void  CalculateUVs ( ref Vector3[] vertices , ref Vector2[] uv, int no_tris )
 	{
 		for (int t = 0; t < no_tris; t++)
 		{

@@ -4,7 +4,7 @@ public class MusicManager : MonoBehaviour {
 	public AudioClip m_MenuMusic;
 	public AudioClip[] m_GameMusics;
 	public Game m_Game;
-	int m_PlayedMyusic = -1;
+	int m_PlayedMusic = -1;
 
 	// Use this for initialization
 	void Start () {
@@ -29,11 +29,11 @@ public class MusicManager : MonoBehaviour {
             audioSource.volume = 0.2f;
 		}
 
-		if (m_PlayedMyusic != -1) {
+		if (m_PlayedMusic != -1) {
             audioSource.Stop();
             audioSource.clip = m_MenuMusic;
             audioSource.Play();
-			m_PlayedMyusic = -1;
+			m_PlayedMusic = -1;
 		}
 	}
 	public void OnPlayGame(int level) {
@@ -48,13 +48,13 @@ public class MusicManager : MonoBehaviour {
             audioSource.volume = 0.15f;
 		}
 
-		int randomGameMusic = Mathf.Abs (level) % m_GameMusics.Length;
-        if (randomGameMusic == m_PlayedMyusic && audioSource.time < 140.0f) {
+		int gameMusic = Mathf.Abs (level) % m_GameMusics.Length;
+        if (gameMusic == m_PlayedMusic && audioSource.time < 140.0f) {
             return;
         }
         audioSource.Stop();
-        audioSource.clip = m_GameMusics[randomGameMusic];
+        audioSource.clip = m_GameMusics[gameMusic];
         audioSource.Play();
-		m_PlayedMyusic = randomGameMusic;
+		m_PlayedMusic = gameMusic;
 	}
 }

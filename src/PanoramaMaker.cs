@@ -91,7 +91,7 @@ public class PanoramaMaker : MonoBehaviour {
 
         int[] tris = mesh.triangles;
         int no_tris = tris.Length / 3;
-        // Room for 30 times the triangle count. SliceTraingle appends two triangles per cutting
+        // Room for 30 times the triangle count. SliceTriangle appends two triangles per cutting
         // plane, and writing past the end throws.
         Vector3[] vertices = new Vector3[no_tris * 3 * 30];
         for (int i = 0; i < tris.Length; i++)
@@ -115,27 +115,26 @@ public class PanoramaMaker : MonoBehaviour {
         Trim(ref vertices, ref no_tris);
 
 
-        // The result is unindexed, so corner i uses index i. Here "normals" holds positions, and
-        // vert2 receives the normals.
+        // The result is unindexed, so corner i uses index i.
         tris = new int[no_tris * 3];
-        Vector3[] normals = new Vector3[no_tris * 3];
+        Vector3[] positions = new Vector3[no_tris * 3];
         for (int i = 0; i < no_tris * 3; i++)
         {
-            normals[i] = vertices[i];
+            positions[i] = vertices[i];
             tris[i] = i;
         }
 
-        Vector3[] vert2 = new Vector3[no_tris * 3];
+        Vector3[] normals = new Vector3[no_tris * 3];
         Vector2[] uv = new Vector2[no_tris * 3];
 
-        CalcualeUVS(ref normals, ref uv, no_tris);
+        CalculateUVs(ref positions, ref uv, no_tris);
 
-        CalculateNormals(normals, ref vert2, no_tris);
+        CalculateNormals(positions, ref normals, no_tris);
 
         mesh = new Mesh();
-        mesh.vertices = normals;
+        mesh.vertices = positions;
         mesh.triangles = tris;
-        mesh.normals = vert2;
+        mesh.normals = normals;
         mesh.uv = uv;
 
         m_Mesh.mesh = mesh;
@@ -208,7 +207,7 @@ public class PanoramaMaker : MonoBehaviour {
                 continue;
             }
 
-            SliceTraingle(ref vertices, ref no_tris, w * 3);
+            SliceTriangle(ref vertices, ref no_tris, w * 3);
         }
 
     }
@@ -218,7 +217,7 @@ public class PanoramaMaker : MonoBehaviour {
     /// lone corner's piece. The other two pieces are appended at no_tris, which grows by two for
     /// each plane that cuts.
     /// </summary>
-    void SliceTraingle(ref Vector3[] vertices, ref int no_tris, int idx)
+    void SliceTriangle(ref Vector3[] vertices, ref int no_tris, int idx)
     {
         for (int i = 0; i < m_Planes.Length; i++)
         {
@@ -416,7 +415,7 @@ public class PanoramaMaker : MonoBehaviour {
     /// The front mapping places the face at 0.25–0.75 around (0.5, 0.5). A side mapping is used
     /// only when all three corners lie on that face. Later checks override earlier ones.
     /// </summary>
-    void CalcualeUVS( ref Vector3[] vertices, ref Vector2[] uv, int no_tris)
+    void CalculateUVs( ref Vector3[] vertices, ref Vector2[] uv, int no_tris)
     {
         for (int w=0;w< no_tris; w++)
         {

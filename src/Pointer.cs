@@ -6,7 +6,7 @@ public class Pointer : MonoBehaviour
     public OVRInput.Controller m_Handedness;
     public OVRTouchSample.TrackedController m_TrackedController;
 
-    OVRHaptics.OVRHapticsChannel m_hapticsChannel;
+    OVRHaptics.OVRHapticsChannel m_HapticsChannel;
     float m_ForceFeedback;
     public bool m_Left;
 
@@ -17,7 +17,7 @@ public class Pointer : MonoBehaviour
 
     void Start()
     {
-        m_hapticsChannel = m_Left ? OVRHaptics.LeftChannel : OVRHaptics.RightChannel;
+        m_HapticsChannel = m_Left ? OVRHaptics.LeftChannel : OVRHaptics.RightChannel;
 
         // With no handedness, any tracked controller set in the inspector is kept. Without one,
         // the trigger queries return false.
@@ -40,9 +40,9 @@ public class Pointer : MonoBehaviour
     {
 
         // Clips are dropped while no haptics channel is set.
-        if (m_hapticsChannel != null)
+        if (m_HapticsChannel != null)
         {
-            m_hapticsChannel.Mix(clip);
+            m_HapticsChannel.Mix(clip);
         }
     }
 

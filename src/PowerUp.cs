@@ -60,9 +60,9 @@ public class PowerUp : MonoBehaviour
     void UpdateRotation()
     {
         Vector3 dir = (m_Game.m_VR.m_Camera.transform.position - transform.position).normalized;
-        float m_Right = Mathf.Atan2(dir.x, dir.z) - Mathf.PI * 0.5f;
-        float m_Up = -Mathf.Atan2(dir.y, dir.z) + Mathf.PI;
-        Quaternion rotation = Quaternion.Euler(0.0f, m_Right * 180.0f / Mathf.PI, m_Up * 180.0f / Mathf.PI);
+        float right_angle = Mathf.Atan2(dir.x, dir.z) - Mathf.PI * 0.5f;
+        float up_angle = -Mathf.Atan2(dir.y, dir.z) + Mathf.PI;
+        Quaternion rotation = Quaternion.Euler(0.0f, right_angle * 180.0f / Mathf.PI, up_angle * 180.0f / Mathf.PI);
         transform.rotation = rotation;
     }
     void UpdateTimer()

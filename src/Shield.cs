@@ -58,20 +58,18 @@ public class Shield : MonoBehaviour
     }
 
     void UpdateCurSpeed()
-    {        
+    {
+        if(m_Rocket.m_PrevPos == Vector3.zero)
         {
-            if(m_Rocket.m_PrevPos == Vector3.zero)
-            {
-                m_Rocket.m_PrevPos = transform.position + transform.forward * 0.35f;
-                m_Rocket.m_CurrPos = m_Rocket.m_PrevPos;
-            }
-            m_Rocket.m_CurrPos = transform.position + transform.forward * 0.35f;
-            float dt = Mathf.Max(0.005f, Time.fixedDeltaTime);
-            Vector3 tmp = (m_Rocket.m_CurrPos - m_Rocket.m_PrevPos) / dt;
-            float lerpspeed = Mathf.Min(dt * 40.0f, 0.5f);
-            m_Rocket.m_CurrSpeed = m_Rocket.m_CurrSpeed * (1.0f - lerpspeed) + tmp * lerpspeed;
-            m_Rocket.m_PrevPos = m_Rocket.m_CurrPos;
+            m_Rocket.m_PrevPos = transform.position + transform.forward * 0.35f;
+            m_Rocket.m_CurrPos = m_Rocket.m_PrevPos;
         }
+        m_Rocket.m_CurrPos = transform.position + transform.forward * 0.35f;
+        float dt = Mathf.Max(0.005f, Time.fixedDeltaTime);
+        Vector3 cur_speed = (m_Rocket.m_CurrPos - m_Rocket.m_PrevPos) / dt;
+        float lerpspeed = Mathf.Min(dt * 40.0f, 0.5f);
+        m_Rocket.m_CurrSpeed = m_Rocket.m_CurrSpeed * (1.0f - lerpspeed) + cur_speed * lerpspeed;
+        m_Rocket.m_PrevPos = m_Rocket.m_CurrPos;
     }
 
     public void OnBallHit(EBallColor ball_color)

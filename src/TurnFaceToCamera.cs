@@ -43,10 +43,10 @@ public class TurnFaceToCamera : MonoBehaviour
         if (m_StabilizeRot > 0)
         {
             Vector3 loc = (m_Camera.transform.position - transform.position).normalized;
-            float a0 = Mathf.Atan2(loc.x, loc.z) * 180.0f / Mathf.PI;
-            float a1 = m_StabilizeXRot ? (Mathf.Asin(-loc.y) * 180.0f / Mathf.PI): 0;
+            float yaw = Mathf.Atan2(loc.x, loc.z) * 180.0f / Mathf.PI;
+            float pitch = m_StabilizeXRot ? (Mathf.Asin(-loc.y) * 180.0f / Mathf.PI): 0;
 
-            Quaternion rot = Quaternion.Euler(a1, a0, 0);
+            Quaternion rot = Quaternion.Euler(pitch, yaw, 0);
             
             // Values of 1 or more snap. Below 1 it eases, so 0.5 at a 0.01 s frame moves 10% of
             // the way.
