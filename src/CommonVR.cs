@@ -388,16 +388,21 @@ public class CommonVR : MonoBehaviour
     /// </summary>
     public void ForceFeedback(bool right_hand, FFType type)
     {
+        if (m_FFHaptics == null)
+        {
+            return;
+        }
+
         if (right_hand)
         {
-            if (m_RightPointer && m_FFHaptics != null)
+            if (m_RightPointer)
             {
                 m_RightPointer.EventForceFeedback(m_FFHaptics[(int)type]);
             }
         }
         else
         {
-            if (m_LeftPointer && m_FFHaptics != null)
+            if (m_LeftPointer)
             {
                 m_LeftPointer.EventForceFeedback(m_FFHaptics[(int)type]);
             }
